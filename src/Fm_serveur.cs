@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using Commun;
 
@@ -72,6 +73,7 @@ namespace Serveur
         private int lgMessage = 1000;
         private IPEndPoint epRecepteur;
         private byte[] messageBytes;
+        private SynchronizationContext contexteUI;
 
         public Fm_serveur()
         {
@@ -81,6 +83,7 @@ namespace Serveur
         private void init()
         {
             nbMessages = 0;
+            contexteUI = SynchronizationContext.Current;
             messageBytes = new byte[lgMessage];
             adrIpLocale = UtilIP.getAdrIpLocaleV4();
             sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
@@ -93,20 +96,26 @@ namespace Serveur
         private void recevoir(IAsyncResult AR)
         {
             EndPoint epE = new IPEndPoint(IPAddress.Any, 0);
-            sock.EndReceiveFrom(AR, ref epE);
+            try
+            {
+                sock.EndReceiveFrom(AR, ref epE);
 
-            MessageReseau mesRecu = MessageReseau.Deserialiser(messageBytes);
-            BackgroundWorker workerMsg = new BackgroundWorker();
-            workerMsg.DoWork += new DoWorkEventHandler(worker_DoWork);
-            workerMsg.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
-            workerMsg.RunWorkerAsync(mesRecu);
+                MessageReseau mesRecu = MessageReseau.Deserialiser(messageBytes);
+                BackgroundWorker workerMsg = new BackgroundWorker();
+                workerMsg.DoWork += new DoWorkEventHandler(worker_DoWork);
+                workerMsg.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+                contexteUI.Post(o => workerMsg.RunWorkerAsync(mesRecu), null);
+            }
+            catch (Exception)
+            {
+            }
 
             Array.Clear(messageBytes, 0, messageBytes.Length);
             sock.BeginReceiveFrom(messageBytes, 0, lgMessage, SocketFlags.None, ref epE, recevoir, null);
         }
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            nbMessages++;
+            Interlocked.Increment(ref nbMessages);
             e.Result = e.Argument;
         }
 

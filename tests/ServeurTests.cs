@@ -11,10 +11,12 @@ public class ServeurTests
     [Fact]
     public void AfficheChaqueMessageRecu()
     {
+        Control.CheckForIllegalCrossThreadCalls = true;
         Fm_serveur fm = new Fm_serveur();
+        fm.Show();
         ListBox lb = (ListBox)fm.Controls["lb_messages"];
         Label lbl = (Label)fm.Controls["lbl_nbMessages"];
-        Emetteur.Program.Main(new[] { "Bonjour", "" });
+        Emetteur.Program.Main(new[] { new String('x', 1000), "Bonjour", "" });
 
         Stopwatch chrono = Stopwatch.StartNew();
         while ((lb.Items.Count < 2 || lbl.Text != "Nombre de messages reçus : 2") && chrono.ElapsedMilliseconds < 10000)
